@@ -14,7 +14,6 @@ namespace DeleteStandardMaterials
     [Autodesk.Revit.Attributes.Transaction(Autodesk.Revit.Attributes.TransactionMode.Manual)]
     public sealed class ThisApplication : Autodesk.Revit.UI.Macros.ApplicationEntryPoint
     {
-        #region Revit Macros generated code
         void Module_Startup(object sender, EventArgs e)
         {
         }
@@ -61,7 +60,6 @@ namespace DeleteStandardMaterials
                 transaction.Commit();
             }
         }
-        #endregion
 
         #region Startup
         /// <summary>
